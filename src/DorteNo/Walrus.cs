@@ -24,7 +24,7 @@ namespace DorteNo
         /// A sensor, so the player touching him is reported but never pushed.
         /// </summary>
         public Walrus(World world, Vector2 position)
-            : base(world, position, 3f, 2f, BodyType.Static, true, null)
+            : base(world, position, 3f, 2.75f, BodyType.Static, true, null)
         {
         }
         #region Attributes
