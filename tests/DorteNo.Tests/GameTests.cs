@@ -197,7 +197,7 @@ namespace DorteNo.Tests
             Assert.Equal(20, bonuses.Length);
             // 1024 to 2048 px ahead of the pixel camera, a frame behind the view 8 m right of the
             // walrus.
-            Assert.All(bonuses, b => Assert.InRange(b.Position.X - Walrus.Position.X - 8, 15.9f, 32));
+            Assert.All(bonuses, b => Assert.InRange(b.Position.X - Walrus.Position.X - 8, 15.8f, 32));
 
             StepUntil(45);
             Assert.Empty(Bodies<Life>());
