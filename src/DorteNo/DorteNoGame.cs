@@ -30,16 +30,25 @@ namespace DorteNo
             Content.RootDirectory = "Content";
         }
         #region Attributes
+        /// <summary>
+        /// Gets the physics world of the current round
+        /// </summary>
         public World World
         {
             get { return world; }
         }
 
+        /// <summary>
+        /// Gets the player of the current round
+        /// </summary>
         public Player Player
         {
             get { return player; }
         }
 
+        /// <summary>
+        /// Gets the level of the current round
+        /// </summary>
         public Level Level
         {
             get { return level; }

@@ -31,16 +31,25 @@ namespace DorteNo
             this.startHeight = position.Y;
         }
         #region Attributes
+        /// <summary>
+        /// Gets the lives left
+        /// </summary>
         public int Lifes
         {
             get { return lifes; }
         }
 
+        /// <summary>
+        /// Gets the score
+        /// </summary>
         public int Score
         {
             get { return score; }
         }
 
+        /// <summary>
+        /// Gets the bonuses picked up
+        /// </summary>
         public int Bonus
         {
             get { return bonus; }
