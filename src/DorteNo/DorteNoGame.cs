@@ -66,8 +66,8 @@ namespace DorteNo
         /// </summary>
         void NewRound()
         {
-            // The level's Y runs downwards, so gravity is positive.
             isDebugging = false;
+            // The level's Y runs downwards, so gravity is positive.
             world = new World(new Vector2(0, 20f));
             player = new Player(world, new Vector2(0, 4.6f));
             player.LoadContent(Content);

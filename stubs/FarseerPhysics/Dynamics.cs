@@ -150,13 +150,19 @@ namespace FarseerPhysics.Dynamics
             for (int i = 0; i < fixtures.Count; i++)
                 for (int j = i + 1; j < fixtures.Count; j++)
                 {
-                    FixtureProxy a = new FixtureProxy { Fixture = fixtures[i] };
-                    FixtureProxy b = new FixtureProxy { Fixture = fixtures[j] };
-                    Vector2 overlap = a.Fixture.Overlap(b.Fixture);
-                    if (a.Fixture.Body != b.Fixture.Body && overlap.X >= -Margin && overlap.Y >= -Margin &&
-                        (a.Fixture.Body.BodyType == BodyType.Dynamic || b.Fixture.Body.BodyType == BodyType.Dynamic) &&
-                        ContactManager.OnBroadphaseCollision != null)
+                    // Pairs with no dynamic body, most of them, are passed over before any overlap
+                    // is measured.
+                    Body bodyA = fixtures[i].Body;
+                    Body bodyB = fixtures[j].Body;
+                    if (bodyA == bodyB || (bodyA.BodyType != BodyType.Dynamic && bodyB.BodyType != BodyType.Dynamic))
+                        continue;
+                    Vector2 overlap = fixtures[i].Overlap(fixtures[j]);
+                    if (overlap.X >= -Margin && overlap.Y >= -Margin && ContactManager.OnBroadphaseCollision != null)
+                    {
+                        FixtureProxy a = new FixtureProxy { Fixture = fixtures[i] };
+                        FixtureProxy b = new FixtureProxy { Fixture = fixtures[j] };
                         ContactManager.OnBroadphaseCollision(ref a, ref b);
+                    }
                 }
         }
 
