@@ -214,6 +214,7 @@ namespace DorteNo
                                   + new Vector2(-debugCamera.ScreenWidth / 2 + walrus.Width/1.5f, debugCamera.ScreenHeight / 2 - walrus.Height/1.5f);
                 player.Update(gameTime);
                 
+                playerIsOutScreen = false;
                 //Stop player if get out out of screen bounds
                 if (player.Position.X + player.Width / 2 >= debugCamera.Position.X + debugCamera.ScreenWidth / 2)
                 {

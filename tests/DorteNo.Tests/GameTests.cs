@@ -130,6 +130,10 @@ namespace DorteNo.Tests
             Player.Position = new Vector2(-12, 0);
             Step(1);
             Assert.Equal(-10 + 0.375f, Player.Position.X, 2);
+            Assert.True(game.Level.PlayerisOutScreen);
+            Player.Position = new Vector2(0, 0);
+            Step(1);
+            Assert.False(game.Level.PlayerisOutScreen);
         }
 
         [Fact]
