@@ -279,7 +279,7 @@ namespace DorteNo
                 // Spawns 1024 to 2048 px ahead of the pixel camera, so bonuses appear off screen
                 // to the right.
                 int positionX = random.Next((int)camera.Position.X + 1024, (int)camera.Position.X + 2048);
-                int positionY = random.Next(0, (int)600);
+                int positionY = random.Next(0, 600);
                 Bonus f = new Bonus(world, Camera.CameraToWorld(new Vector2(positionX , positionY)));
                 f.LoadContent(content);
                 items.Add(f);
@@ -418,7 +418,7 @@ namespace DorteNo
                 layer.Update(new Vector2(-Math.Abs(camera.Position.X), camera.Position.Y));
                 // Once the camera passes a layer's far edge, the layer jumps to the camera to keep
                 // the tiling under the view.
-                if (camera.Position.X > layer.Position.X + layer.Width                )
+                if (camera.Position.X > layer.Position.X + layer.Width)
                     layer.Position = new Vector2(camera.Position.X, layer.Position.Y);
 
             }
