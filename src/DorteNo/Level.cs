@@ -357,7 +357,7 @@ namespace DorteNo
 
             Layer fourthLayer = new Layer(camSpeed / 2, initialPos - Vector2.UnitY * 150, 0.2f);
             fourthLayer.AddBackground("middleLayer2", number, 50, 1, 0.0f);
-            Layer fifthLayer = new Layer(camSpeed / 1, initialPos - Vector2.UnitY*100, CameraSpeed);
+            Layer fifthLayer = new Layer(camSpeed, initialPos - Vector2.UnitY*100, 0.1f);
             fifthLayer.AddBackground("frontLayer", number, 50, 1, 0.0f);
 
             // Order in this list matters: DrawParallax indexes it, with index 0 drawn last, in
