@@ -349,23 +349,23 @@ namespace DorteNo
             Vector2 camSpeed = new Vector2(CameraSpeed, 0);
             Vector2 initialPos = new Vector2(-500, 310);
 
-            Layer secondLayer = new Layer(camSpeed / 4, initialPos, 0.4f);
-            secondLayer.AddBackground("backLayer", number, 50, 1, 0.0f);
+            Layer backLayer = new Layer(camSpeed / 4, initialPos, 0.4f);
+            backLayer.AddBackground("backLayer", number, 50, 1, 0.0f);
 
-            Layer thirdLayer = new Layer(camSpeed / 3, initialPos + Vector2.UnitY * 100, 0.3f);
-            thirdLayer.AddBackground("middleLayer1", number, 50, 1, 0.0f);
+            Layer middleLayer1 = new Layer(camSpeed / 3, initialPos + Vector2.UnitY * 100, 0.3f);
+            middleLayer1.AddBackground("middleLayer1", number, 50, 1, 0.0f);
 
-            Layer fourthLayer = new Layer(camSpeed / 2, initialPos - Vector2.UnitY * 150, 0.2f);
-            fourthLayer.AddBackground("middleLayer2", number, 50, 1, 0.0f);
-            Layer fifthLayer = new Layer(camSpeed, initialPos - Vector2.UnitY*100, 0.1f);
-            fifthLayer.AddBackground("frontLayer", number, 50, 1, 0.0f);
+            Layer middleLayer2 = new Layer(camSpeed / 2, initialPos - Vector2.UnitY * 150, 0.2f);
+            middleLayer2.AddBackground("middleLayer2", number, 50, 1, 0.0f);
+            Layer frontLayer = new Layer(camSpeed, initialPos - Vector2.UnitY*100, 0.1f);
+            frontLayer.AddBackground("frontLayer", number, 50, 1, 0.0f);
 
             // Order in this list matters: DrawParallax indexes it, with index 0 drawn last, in
             // front.
-            tiledLayers.Add(fifthLayer);
-            tiledLayers.Add(thirdLayer);
-            tiledLayers.Add(fourthLayer);
-            tiledLayers.Add(secondLayer);
+            tiledLayers.Add(frontLayer);
+            tiledLayers.Add(middleLayer1);
+            tiledLayers.Add(middleLayer2);
+            tiledLayers.Add(backLayer);
         }
 
 
