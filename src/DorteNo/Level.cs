@@ -195,9 +195,9 @@ namespace DorteNo
                                 // Spawns a life 1000 px, 15.625 m, to the right of the view
                                 // center, at seconds 0 skipped, so only at second 45 of each
                                 // minute.
-                                Life f = new Life(world, debugCamera.Position + Vector2.UnitX * Camera.CameraToWorld(1000));
-                                f.LoadContent(content);
-                                items.Add(f);
+                                Life lifeItem = new Life(world, debugCamera.Position + Vector2.UnitX * Camera.CameraToWorld(1000));
+                                lifeItem.LoadContent(content);
+                                items.Add(lifeItem);
                                 isCreatingLife = true;
                             }
                         }
@@ -280,9 +280,9 @@ namespace DorteNo
                 // to the right.
                 int positionX = random.Next((int)camera.Position.X + 1024, (int)camera.Position.X + 2048);
                 int positionY = random.Next(0, 600);
-                Bonus f = new Bonus(world, Camera.CameraToWorld(new Vector2(positionX , positionY)));
-                f.LoadContent(content);
-                items.Add(f);
+                Bonus bonusItem = new Bonus(world, Camera.CameraToWorld(new Vector2(positionX , positionY)));
+                bonusItem.LoadContent(content);
+                items.Add(bonusItem);
             }
         }
 
@@ -336,11 +336,11 @@ namespace DorteNo
                     mo.RepeatPosition += initialRepeatPos;
                 }
             }
-            foreach (Item bonus in items)
+            foreach (Item item in items)
             {
                 // Marks the item so the next Update removes it through the Exists check.
-                if (bonus.Position.X < debugCamera.Position.X - debugCamera.ScreenWidth)
-                    bonus.Remove();
+                if (item.Position.X < debugCamera.Position.X - debugCamera.ScreenWidth)
+                    item.Remove();
             }
         }
 
