@@ -9,8 +9,8 @@ namespace DorteNo
     /// </summary>
     class Floor : MapObject
     {
-        public Floor(World world, Vector2 position, float repeatPosition)
-            : base(world, position, Camera.CameraToWorld(1000), Camera.CameraToWorld(64), repeatPosition, "Sprites/Floor")
+        public Floor(World world, Vector2 position, float repeatCycle)
+            : base(world, position, Camera.CameraToWorld(1000), Camera.CameraToWorld(64), repeatCycle, "Sprites/Floor")
         {
         }
     }

@@ -9,8 +9,8 @@ namespace DorteNo
     /// </summary>
     class Platform : MapObject
     {
-        public Platform(World world, Vector2 position, float repeatPosition)
-            : base(world, position, Camera.CameraToWorld(128), Camera.CameraToWorld(32), repeatPosition, "Sprites/Platform")
+        public Platform(World world, Vector2 position, float repeatCycle)
+            : base(world, position, Camera.CameraToWorld(128), Camera.CameraToWorld(32), repeatCycle, "Sprites/Platform")
         {
         }
     }
